@@ -207,7 +207,7 @@ namespace Belbetix.WinMoSquare.Helpers
             json = JsonHelper.CleanJsonNull(json);
             var jObject = JsonHelper.Parse(json);
             var jToken = jObject["settings"]["pings"];
-            var setPings = JsonHelper.DeserializeObject<string>(jToken.ToString());
+            var setPings = JsonHelper.DeserializeObject<string>(jToken.ToString(Newtonsoft.Json.Formatting.None));
             if (setPings == null)
                 return false;
             return setPings == pingStatus.ToString().ToLower();
@@ -219,7 +219,7 @@ namespace Belbetix.WinMoSquare.Helpers
             json = JsonHelper.CleanJsonNull(json);
             var jObject = JsonHelper.Parse(json);
             var jToken = jObject["settings"]["pings"];
-            var setPings = JsonHelper.DeserializeObject<string>(jToken.ToString());
+            var setPings = JsonHelper.DeserializeObject<string>(jToken.ToString(Newtonsoft.Json.Formatting.None));
             if (setPings == null)
                 return false;
             return setPings == pingStatus.ToString().ToLower();
