@@ -2,14 +2,11 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using mirabyte.Mobile.TouchControls;
-using mirabyte.Mobile.TouchControls.SlideAnimator;
-using Belbetix.Core.Auditing.Standard;
 using Belbetix.Core.Extensions;
 using Belbetix.WinMoSquare.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Interfaces;
 using Belbetix.WinMoSquare.WinMobile.Properties;
-using mobile_forms;
 
 namespace Belbetix.WinMoSquare.WinMobile.Controllers
 {
@@ -74,7 +71,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             helper.AddMenuItem(_form.TouchListBox, "Version", theVersion, "setup", true, "icon_cat", false, true, "Version", null);
             helper.AddMenuItem(_form.TouchListBox, "Copyright ©", "Belbetix 2009", "setup", true, "icon_cat", false, true, "Copyright", null);
 
-            if (FormHelper.CurrentTheme == Theme.Standard)
+            if (FormHelper.CurrentTheme == ThemeName.BasicTheme)
             {
                 _form.TouchListBox.UpdateList();
             }

@@ -1,5 +1,5 @@
 using System;
-using mirabyte.Mobile.TouchControls.SlideAnimator;
+using mirabyte.Mobile.TouchControls;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
@@ -121,9 +121,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     }
                 }
 
-                // The Light_VGA theme refreshes the list without the slide animation; every other
+                // The Light VGA theme refreshes the list without the slide animation; every other
                 // theme animates in the given direction.
-                if (FormHelper.CurrentTheme == FormHelper.Theme.Light_VGA)
+                if (FormHelper.CurrentTheme == ThemeName.LightVgaTheme)
                 {
                     _form.TouchListBox.UpdateList();
                 }

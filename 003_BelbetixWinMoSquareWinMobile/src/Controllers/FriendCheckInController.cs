@@ -6,7 +6,6 @@ using Belbetix.WinMoSquare.WinMobile.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Interfaces;
 using mirabyte.Mobile.TouchControls;
 using mirabyte.Mobile.TouchControls.Dialogs;
-using mirabyte.Mobile.TouchControls.SlideAnimator;
 using Belbetix.WinMoSquare.Helpers;
 
 namespace Belbetix.WinMoSquare.WinMobile.Controllers
@@ -75,8 +74,8 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         if (checkInList == null)
         {
           _form.TouchListBox.Items.Clear();
-          // The flat theme redraws without animation; other themes slide in from slideDirection.
-          if (FormHelper.CurrentTheme == TouchHelper.Theme.FlatStyle)
+          // The Basic theme redraws without animation; other themes slide in from slideDirection.
+          if (FormHelper.CurrentTheme == ThemeName.BasicTheme)
           {
             _form.TouchListBox.UpdateList();
           }
@@ -123,7 +122,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             if (log.IsInfoEnabled) log.Info(venueName);
           }
 
-          if (FormHelper.CurrentTheme == TouchHelper.Theme.FlatStyle)
+          if (FormHelper.CurrentTheme == ThemeName.BasicTheme)
           {
             _form.TouchListBox.UpdateList();
           }

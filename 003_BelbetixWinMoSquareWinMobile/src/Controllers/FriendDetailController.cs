@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using mirabyte.Mobile.TouchControls;
 using mirabyte.Mobile.TouchControls.Dialogs;
-using mirabyte.Mobile.TouchControls.Helpers;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
@@ -76,9 +75,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     // The cursor is reset here so the dialog below shows without the wait cursor.
                     // The finally block resets it again.
                     Cursor.Current = Cursors.Default;
-                    // The Mirabyte theme refreshes in place. Other themes animate in the requested
+                    // The Basic theme refreshes in place. Other themes animate in the requested
                     // direction.
-                    if (FormHelper.CurrentTheme == FormHelper.ThemeName.Mirabyte) _form.TouchListBox.UpdateList();
+                    if (FormHelper.CurrentTheme == ThemeName.BasicTheme) _form.TouchListBox.UpdateList();
                     else _form.TouchListBox.UpdateList(slideDirection, false);
                     GlassDialog.ShowDialog("WinMoSquare", "There is no friend detail information to display.", "OK");
                     // FormController is replaced before LoadData, so the main controller fills the
@@ -190,7 +189,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                                                 });
                     }
 
-                    if (FormHelper.CurrentTheme == FormHelper.ThemeName.Mirabyte) _form.TouchListBox.UpdateList();
+                    if (FormHelper.CurrentTheme == ThemeName.BasicTheme) _form.TouchListBox.UpdateList();
                     else _form.TouchListBox.UpdateList(slideDirection, false);
                 }
             }

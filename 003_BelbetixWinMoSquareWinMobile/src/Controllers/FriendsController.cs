@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using log4net;
 using mirabyte.Mobile.TouchControls;
 using mirabyte.Mobile.TouchControls.Dialogs;
-using mirabyte.Mobile.TouchControls.Helpers;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
@@ -74,7 +73,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                 if (friends == null)
                 {
                     _form.TouchListBox.Items.Clear();
-                    if (FormHelper.CurrentTheme == FormHelper.ThemeName.Mirabyte) _form.TouchListBox.UpdateList();
+                    if (FormHelper.CurrentTheme == ThemeName.BasicTheme) _form.TouchListBox.UpdateList();
                     else _form.TouchListBox.UpdateList(slideDirection, false);
                     GlassDialog.ShowDialog("WinMoSquare", "There are no friends to display.", "OK");
                     _form.FormController = FormHelper.CreateFormController(_form, FormName.FormMain);
@@ -112,7 +111,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                         if (fileName != null) _form.TouchListBox.Items[i].ItemIcon = fileName;
                     }
 
-                    if (FormHelper.CurrentTheme == FormHelper.ThemeName.Mirabyte) _form.TouchListBox.UpdateList();
+                    if (FormHelper.CurrentTheme == ThemeName.BasicTheme) _form.TouchListBox.UpdateList();
                     else _form.TouchListBox.UpdateList(slideDirection, false);
                 }
 

@@ -3,17 +3,13 @@ using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;
 using mirabyte.Mobile.TouchControls;
 using mirabyte.Mobile.TouchControls.Dialogs;
-using mirabyte.Mobile.TouchControls.SlideAnimator;
-using mirabyte.Mobile.TouchControls.TouchListBox;
-using Belbetix.Core.Auditing.Standard;
+using static mirabyte.Mobile.TouchControls.TouchListBox;
 using Belbetix.Core.Extensions;
 using Belbetix.WinMoSquare.Entities;
-using Belbetix.WinMoSquare.Enumerations;
 using Belbetix.WinMoSquare.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Interfaces;
 using Belbetix.WinMoSquare.WinMobile.Properties;
-using mobile_forms;
 
 namespace Belbetix.WinMoSquare.WinMobile.Controllers
 {
@@ -120,9 +116,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             // instead of logging straight back in.
             helper.AddMenuItem(_form.TouchListBox, "Log Out", "Log out of WinMoSquare", "logout", true, "icon_cat", false, true, "LogOut", FormName.FormSignIn);
 
-            // The Standard theme redraws without a slide. Other themes animate in the given
+            // The Basic theme redraws without a slide. Other themes animate in the given
             // direction.
-            if (FormHelper.CurrentTheme == Theme.Standard)
+            if (FormHelper.CurrentTheme == ThemeName.BasicTheme)
             {
                 _form.TouchListBox.UpdateList();
             }

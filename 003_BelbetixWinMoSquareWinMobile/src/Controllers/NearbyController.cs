@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.WindowsCE.Forms;
 using Belbetix.Core.Extensions;
 using Belbetix.Location;
-using Belbetix.Location.Entities;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;

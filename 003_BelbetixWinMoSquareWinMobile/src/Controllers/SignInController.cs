@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using mirabyte.Mobile.TouchControls.Dialogs;
-using mirabyte.Mobile.TouchControls.SlideAnimator;
+using mirabyte.Mobile.TouchControls;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
 using Belbetix.WinMoSquare.WinMobile.Interfaces;

@@ -27,7 +27,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
       IImage image = AlphaImageClass.GetAlphaImageFromBytes(AlphaImageClass.FileToByteArray(fileName));
 
       ImageInfo imageInfo = new ImageInfo();
-      image.GetImageInfo(ref imageInfo);
+      image.GetImageInfo(out imageInfo);
 
       float heightRatio = (float)maxWidth / (float)imageInfo.Width;
       float widthRatio = (float)maxHeight / (float)imageInfo.Height;

@@ -15,7 +15,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
 		/// Treats null, NaN, or a point within 0.01 degree of 0,0 on both axes as having no
 		/// location.
 		/// </summary>
-		public static bool IsNullOrEmpty(GeoLocation location)
+		public static bool IsNullOrEmpty(this GeoLocation location)
 		{
 			bool result = false;
 

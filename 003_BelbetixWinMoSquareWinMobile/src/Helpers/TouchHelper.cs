@@ -19,7 +19,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
 
         public void AddMenuItem(TouchListBox touchListBox, string text, string subtext, string icon,
                                  bool showIcon, string categoryIcon, bool showCategoryIcon, bool isCategory,
-                                 string name, object tag)
+                                 string name, object tag = null)
         {
             // A null timestamp leaves subtext unchanged.
             AddMenuItem(touchListBox, text, subtext, icon, showIcon, categoryIcon,

@@ -145,7 +145,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
 
         public static mirabyte.Mobile.TouchControls.AlphaImageClass.IImage GetThemeResourceIImage(string resourceName)
         {
-            mirabyte.Mobile.TouchControls.AlphaImageClass.IImage img = mirabyte.Mobile.TouchControls.AlphaImageClass.GetAlphaImageFromBytes(ResolutionHelper.GetResource(resourceName));
+            mirabyte.Mobile.TouchControls.AlphaImageClass.IImage img = mirabyte.Mobile.TouchControls.AlphaImageClass.AlphaImageClass.GetAlphaImageFromBytes(ResolutionHelper.GetResource(resourceName));
             return ResolutionHelper.Resize(img);
         }
 
