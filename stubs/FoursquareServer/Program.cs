@@ -153,7 +153,7 @@ namespace FoursquareServer
                     Console.WriteLine("{0} {1} user={2} -> {3}", request[0], uri, who, status);
 
                     Write(stream, Encoding.ASCII.GetBytes(string.Format(
-                        "HTTP/1.1 {0} {1}\r\nContent-Type: {2}\r\nContent-Length: {3}\r\nConnection: close\r\n\r\n",
+                        "HTTP/1.1 {0} {1}\r\nContent-Type: {2}\r\nContent-Length: {3}\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n",
                         status, ((HttpStatusCode)status), type, content.Length)));
                     Write(stream, content);
                 }

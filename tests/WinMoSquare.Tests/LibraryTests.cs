@@ -111,7 +111,8 @@ namespace WinMoSquare.Tests
         public void Venues_nearby_searched_and_added()
         {
             var nearby = FoursquareHelper.GetVenues(Lat, Long);
-            Assert.Equal("Union Square Park", nearby.First().name);
+            Assert.Contains(nearby, v => v.name == "Union Square Park");
+            Assert.Equal(nearby.OrderBy(v => int.Parse(v.distance)), nearby);
             Assert.DoesNotContain(nearby, v => v.city == "San Francisco");
             Assert.Equal("Pizza Place", FoursquareHelper.SearchVenues("pizza", Lat, Long, "Matching Places").Single().name);
 
