@@ -92,7 +92,7 @@ namespace WinMoSquare.Tests
         /// </summary>
         public void SoftKey(string label)
         {
-            Form.Menu.MenuItems.Cast<MenuItem>().Single(m => m.Visible && m.Text == label).PerformClick();
+            Form.Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == label).PerformClick();
             Pump();
         }
 

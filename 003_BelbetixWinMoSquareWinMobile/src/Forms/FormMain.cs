@@ -106,9 +106,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Forms
         public void SetMenu(string left, string right, Action leftAction, Action rightAction)
         {
             menuItemLeft.Text = left;
-            menuItemLeft.Visible = !string.IsNullOrEmpty(left);
             menuItemRight.Text = right;
-            menuItemRight.Visible = !string.IsNullOrEmpty(right);
             _leftAction = leftAction;
             _rightAction = rightAction;
         }
