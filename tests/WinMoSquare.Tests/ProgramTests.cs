@@ -89,7 +89,7 @@ namespace WinMoSquare.Tests
         {
             using (var app = SignedIn())
             {
-                Assert.Equal(new[] { "Naomi Tester", "Friends", "Check In", "Add Venue", "Settings", "Contribute", "Log Out" }, app.Rows);
+                Assert.Equal(new[] { "Naomi Tester", "Friends", "Friends List", "Check In", "Add Venue", "Settings", "Contribute", "Log Out" }, app.Rows);
                 Assert.StartsWith("Last Seen @ ", app.SubText("Naomi Tester"));
                 app.WaitFor(() => File.Exists(app.Form.TouchListBox.Items[0].ItemIcon));
                 // Mono here hands a mailto: URI to no handler, so Process.Start reports that.

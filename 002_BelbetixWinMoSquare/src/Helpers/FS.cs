@@ -144,6 +144,11 @@ namespace Belbetix.WinMoSquare.Helpers
             return venue == null ? null : venue.zip;
         }
 
+        public static bool VenueHasPhone(Venue venue)
+        {
+            return !string.IsNullOrEmpty(VenueGetPhone(venue));
+        }
+
         public static string VenueGetPhone(Venue venue)
         {
             return venue == null ? null : venue.phone;

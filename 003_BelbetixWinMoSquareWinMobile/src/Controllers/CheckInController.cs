@@ -90,9 +90,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void MenuLeftClick()
         {
-            // A coordinate that does not convert becomes 0, and the check-in is still posted.
-            long geolat = _form.Venue.geolat.ToLong(0);
-            long geolong = _form.Venue.geolong.ToLong(0);
+            // A coordinate that does not convert becomes NaN, and the check-in is still posted.
+            _form.Venue.geolat.TryParse(out double geolat);
+            _form.Venue.geolong.TryParse(out double geolong);
 
             try
             {
@@ -157,9 +157,10 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 					
 				}
 
-                // Going home clears the history, so Back cannot return to the check-in just
-                // posted.
-                Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NagivateHome(_form);
+                // The check-in detail shows the check-in just posted; its Back goes home, so the
+                // check-in screen cannot be returned to.
+                _form.FormController = Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.CreateFormController(_form, FormName.FormCheckInDetail);
+                _form.LoadData(TouchHelper.SlideLeft);
 
             }
             catch (FoursquareException ex)

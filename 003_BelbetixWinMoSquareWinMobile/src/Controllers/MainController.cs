@@ -106,6 +106,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             }
 
             helper.AddMenuItem(_form.TouchListBox, "Friends", "See where your friends are", "check_ins", true, "icon_cat", true, true, "ShowFriends", FormName.FormFriendCheckIn);
+            helper.AddMenuItem(_form.TouchListBox, "Friends List", "All your friends", "check_ins", true, "icon_cat", true, true, "FriendsList", FormName.FormFriends);
             helper.AddMenuItem(_form.TouchListBox, "Check In", "Tell others where you are", "check_in", true, "icon_cat", true, true, "CheckIn", FormName.FormNearby);
             helper.AddMenuItem(_form.TouchListBox, "Add Venue", "So others can check-in here", "add_venue", true, "icon_cat", true, true, "AddVenue", FormName.FormAddVenue);
             helper.AddMenuItem(_form.TouchListBox, "Settings", "Options & Settings", "setup", true, "icon_cat", true, true, "Settings", FormName.FormSettings);

@@ -35,8 +35,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             _form.ButtonBar.Visible = true;
             _form.SearchVenuePanel.Query = string.Empty;
             _form.SearchVenuePanel.Visible = true;
-            // The check-in panel is raised even though this controller shows the search panel.
-            _form.CheckInPanel.BringToFront();
+            _form.SearchVenuePanel.BringToFront();
             _form.SetInputEnabled(true);
             _form.SetMenu("Apply", "Cancel", () => _form.FormController.MenuLeftClick(), () => _form.FormController.MenuRightClick());
             AudioHelper.Play(AudioHelper.Sound.Home);

@@ -73,8 +73,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
    				 	touchHelper.AddMenuItem(_form.TouchListBox, "State", FS.VenueGetState(venue), "Button_Back", false, "Button_Back", false, false, "Name");
 				if(FS.VenueHasZip(venue))
    				 	touchHelper.AddMenuItem(_form.TouchListBox, "Zip", FS.VenueGetZip(venue), "Button_Back", false, "Button_Back", false, false, "Name");
-				// The phone row is shown only when the venue has a zip code.
-				if(FS.VenueHasZip(venue))
+				if(FS.VenueHasPhone(venue))
    				 	touchHelper.AddMenuItem(_form.TouchListBox, "Phone", FS.VenueGetPhone(venue), "Button_Back", false, "Button_Back", false, false, "Name");
 				
                 _form.ButtonBar.RightButtonShow = true;
