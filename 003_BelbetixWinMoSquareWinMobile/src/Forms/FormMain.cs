@@ -25,6 +25,8 @@ namespace Belbetix.WinMoSquare.WinMobile.Forms
         public FormMain()
         {
             InitializeComponent();
+            // As on the phone, the form covers the screen.
+            Bounds = Screen.PrimaryScreen.WorkingArea;
 
             Form = this;
             TitleBar = titleBar;
