@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
+using Belbetix.Core;
+using Belbetix.Core.Contracts;
 using Belbetix.WinMobile.Helpers;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.Helpers;
@@ -17,6 +20,26 @@ namespace WinMoSquare.Tests
     /// </summary>
     public class ProgramTests
     {
+        /// <summary>
+        /// Records what the program posts and hands it on to the real request.
+        /// </summary>
+        class RecordingHttpRequest : IHttpRequest
+        {
+            readonly HttpRequest _request = new HttpRequest();
+            public readonly List<string> Posts = new List<string>();
+
+            public IHttpResponse Get(string url, params string[] headers)
+            {
+                return _request.Get(url, headers);
+            }
+
+            public IHttpResponse Post(string url, string content, params string[] headers)
+            {
+                Posts.Add(content);
+                return _request.Post(url, content, headers);
+            }
+        }
+
         public ProgramTests()
         {
             TestEnvironment.Init();
@@ -192,19 +215,28 @@ namespace WinMoSquare.Tests
         }
 
         [Fact]
-        public void Check_in_counts_the_shout_and_shows_the_servers_messages()
+        public void Check_in_counts_the_shout_and_posts_it_at_the_venues_position()
         {
-            using (var app = SignedIn())
+            var recorder = new RecordingHttpRequest();
+            Factory.Register<IHttpRequest>(() => recorder, true);
+            try
             {
-                app.Tap("Check In");
-                app.Tap("Strand Books");
-                app.Tap("Name");
-                var panel = app.Form.CheckInPanel;
-                app.Type(panel, "textBoxShout", "Hello");
-                Assert.Equal("135", panel.Controls["labelRemainingCharacters"].Text);
-                app.SoftKey("Check In");
-                Assert.Contains("OK! We've got you @ Strand Books.", app.Dialogs.Single());
-                Assert.Equal("Hello", FoursquareHelper.GetHistory(1, 0).Single().shout);
+                using (var app = SignedIn())
+                {
+                    app.Tap("Check In");
+                    app.Tap("Strand Books");
+                    app.Tap("Name");
+                    var panel = app.Form.CheckInPanel;
+                    app.Type(panel, "textBoxShout", "Hello");
+                    Assert.Equal("135", panel.Controls["labelRemainingCharacters"].Text);
+                    app.SoftKey("Check In");
+                    Assert.Contains("OK! We've got you @ Strand Books.", app.Dialogs.Single());
+                    Assert.Contains("shout=Hello&private=False&twitter=False&facebook=False&geolat=40.7332&geolong=-73.9907", recorder.Posts.Single());
+                }
+            }
+            finally
+            {
+                Factory.Register<IHttpRequest>(() => new HttpRequest(), true);
             }
         }
 

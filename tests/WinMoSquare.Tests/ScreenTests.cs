@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Belbetix.Core;
-using Belbetix.Core.Contracts;
 using Xunit;
 
 namespace WinMoSquare.Tests
@@ -13,26 +10,6 @@ namespace WinMoSquare.Tests
     /// </summary>
     public class ScreenTests
     {
-        /// <summary>
-        /// Records what the program posts and hands it on to the real request.
-        /// </summary>
-        class RecordingHttpRequest : IHttpRequest
-        {
-            readonly HttpRequest _request = new HttpRequest();
-            public readonly List<string> Posts = new List<string>();
-
-            public IHttpResponse Get(string url, params string[] headers)
-            {
-                return _request.Get(url, headers);
-            }
-
-            public IHttpResponse Post(string url, string content, params string[] headers)
-            {
-                Posts.Add(content);
-                return _request.Post(url, content, headers);
-            }
-        }
-
         public ScreenTests()
         {
             TestEnvironment.Init();
@@ -73,28 +50,6 @@ namespace WinMoSquare.Tests
                 Assert.Contains("Mayor Checkins", app.Rows);
                 app.SoftKey("Back");
                 Assert.Equal("Main", app.Title);
-            }
-        }
-
-        [Fact]
-        public void Check_in_is_posted_at_the_venues_position()
-        {
-            var recorder = new RecordingHttpRequest();
-            Factory.Register<IHttpRequest>(() => recorder, true);
-            try
-            {
-                using (var app = SignedIn())
-                {
-                    app.Tap("Check In");
-                    app.Tap("Strand Books");
-                    app.Tap("Name");
-                    app.SoftKey("Check In");
-                    Assert.Contains("geolat=40.7332&geolong=-73.9907", recorder.Posts.Single());
-                }
-            }
-            finally
-            {
-                Factory.Register<IHttpRequest>(() => new HttpRequest(), true);
             }
         }
 
