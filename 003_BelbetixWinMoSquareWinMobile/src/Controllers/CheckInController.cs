@@ -166,7 +166,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             catch (FoursquareException ex)
             {
                 // The catch also covers GetUser, so a failure there shows a dialog and leaves the
-                // form on the check-in screen without going home.
+                // form on the check-in screen without opening the check-in detail.
                 DialogResult dialogResult = GlassDialog.ShowDialog("WinMoSquare", ex.Message, "OK");
                 return;
             }
