@@ -23,14 +23,15 @@ namespace mirabyte.Mobile.TouchControls
         {
             if (string.IsNullOrEmpty(name))
                 return null;
-            if (File.Exists(name))
-                return Read(File.ReadAllBytes(name));
             var key = (assembly == null ? string.Empty : assembly.FullName) + "|" + name;
             Image image;
             if (Cache.TryGetValue(key, out image))
                 return image;
             var dot = name.LastIndexOf('.');
-            if (assembly != null && dot > 0)
+            // A downloaded file is named as an icon only once it is complete, so it is read once.
+            if (File.Exists(name))
+                image = Read(File.ReadAllBytes(name));
+            else if (assembly != null && dot > 0)
             {
                 try
                 {
