@@ -28,7 +28,7 @@ namespace Belbetix.WinMoSquare
         {
             var http = Factory.Resolve<IHttpRequest>();
 
-            var encoding = new System.Text.ASCIIEncoding();
+            var encoding = new System.Text.UTF8Encoding();
             string encoded = System.Convert.ToBase64String(encoding.GetBytes("{0}:{1}".FormatWith(username, password)));
 
             AuthorizationHeader = "Authorization: Basic " + encoded;

@@ -212,7 +212,7 @@ namespace FoursquareServer
         static U Authenticate(string header)
         {
             if (!header.StartsWith("Basic ")) return null;
-            var pair = Encoding.ASCII.GetString(Convert.FromBase64String(header.Substring(6))).Split(new[] { ':' }, 2);
+            var pair = Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(6))).Split(new[] { ':' }, 2);
             return _data.users.FirstOrDefault(u => pair.Length == 2 && u.password == pair[1] &&
                 (string.Equals(u.email, pair[0], StringComparison.OrdinalIgnoreCase) || u.phone == pair[0]));
         }
@@ -239,7 +239,7 @@ namespace FoursquareServer
                     return new JObject { ["checkins"] = FriendsCheckIns(q, me) };
                 case "GET /v1/history.json":
                     var limit = q.ContainsKey("l") ? int.Parse(q["l"]) : 20;
-                    return new JObject { ["checkins"] = new JArray(_data.checkins.Where(c => c.user == me.id).OrderByDescending(c => c.created).Take(limit).Select(c => CheckInJson(c, false))) };
+                    return new JObject { ["checkins"] = new JArray(_data.checkins.Where(c => c.user == me.id && c.id > (q.ContainsKey("sinceid") ? int.Parse(q["sinceid"]) : 0)).OrderByDescending(c => c.created).Take(limit).Select(c => CheckInJson(c, false))) };
                 case "GET /v1/venue.json":
                     return new JObject { ["venue"] = VenueJson(VenueById(q.ContainsKey("vid") ? q["vid"] : ""), me) };
                 case "GET /v1/friends.json":

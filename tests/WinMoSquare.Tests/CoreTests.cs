@@ -59,6 +59,8 @@ namespace WinMoSquare.Tests
             var list = JsonHelper.DeserializeList<Badge>("{\"badges\":[{\"id\":\"1\",\"name\":\"Newbie\"},{\"id\":\"2\",\"name\":\"Local\"}]}", "badges");
             Assert.Equal(new[] { "Newbie", "Local" }, new[] { list[0].name, list[1].name });
             Assert.Null(JsonHelper.DeserializeEntity<User>("{\"user\":null}", "user"));
+            Assert.Equal("{\"id\":\"1\",\"checkin\":{\"id\":\"7\",\"venue\":{\"id\":\"2\"}},\"firstname\":\"Jon\"}",
+                JsonHelper.CleanJson("{\"user\":{\"id\":\"1\",\"checkin\":{\"id\":\"7\",\"venue\":{\"id\":\"2\"}},\"firstname\":\"Jon\"}}"));
         }
     }
 }

@@ -61,10 +61,10 @@ namespace WinMoSquare.Tests
         public void Tips_nearby_include_an_added_tip_but_not_a_todo()
         {
             Assert.Equal("Try the cortado", FoursquareHelper.GetNearbyTips(Lat, Long, 1).tips.Single().text);
-            Assert.Equal("Quiet upstairs", FoursquareHelper.PostAddTip(104, "Quiet upstairs", TipType.Tip, Lat, Long).text);
+            Assert.Equal("Quiet upstairs & fast wifi", FoursquareHelper.PostAddTip(104, "Quiet upstairs & fast wifi", TipType.Tip, Lat, Long).text);
             FoursquareHelper.PostAddTip(104, "Buy a map", TipType.Todo, Lat, Long);
             var texts = FoursquareHelper.GetNearbyTips(Lat, Long, 50).tips.Select(t => t.text).ToList();
-            Assert.Contains("Quiet upstairs", texts);
+            Assert.Contains("Quiet upstairs & fast wifi", texts);
             Assert.DoesNotContain("Buy a map", texts);
         }
 
@@ -116,8 +116,8 @@ namespace WinMoSquare.Tests
             Assert.DoesNotContain(nearby, v => v.city == "San Francisco");
             Assert.Equal("Pizza Place", FoursquareHelper.SearchVenues("pizza", Lat, Long, "Matching Places").Single().name);
 
-            var added = FoursquareHelper.PostAddVenue(new Venue { name = "Test Kitchen", address = "1 Test St", city = "New York", geolat = "40.7361", geolong = "-73.9912" });
-            Assert.Equal("Test Kitchen", FoursquareHelper.SearchVenues("kitchen", Lat, Long, "Matching Places").Single().name);
+            var added = FoursquareHelper.PostAddVenue(new Venue { name = "Square & Compass", address = "1 Test St", city = "New York", geolat = "40.7361", geolong = "-73.9912" });
+            Assert.Equal("Square & Compass", FoursquareHelper.SearchVenues("square & compass", Lat, Long, "Matching Places").Single().name);
             Assert.Equal("1 Test St", FoursquareHelper.GetVenue(added.id).address);
         }
 
@@ -128,6 +128,7 @@ namespace WinMoSquare.Tests
             Assert.Null(FoursquareHelper.SearchVenues("zzz", Lat, Long, "Matching Places"));
             TestEnvironment.SignIn("naomi@example.com", "wrong");
             Assert.Equal("Invalid Username/Password", Assert.Throws<FoursquareException>(() => FoursquareHelper.GetUser(false, false)).Message);
+            Assert.Equal("Invalid Username/Password", Assert.Throws<FoursquareException>(() => FoursquareHelper.PostAddTip(104, "Hi", TipType.Tip, Lat, Long)).Message);
         }
     }
 }

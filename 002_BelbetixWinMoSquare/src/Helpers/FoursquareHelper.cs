@@ -35,7 +35,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
 		public static IList<User> GetFriendsByName(string query)
         {
-			var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/byname.json?q={0}".FormatWith(query));
+			var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/byname.json?q={0}".FormatWith(Encode(query)));
             var users = DeserializeList<User>(json, "users");
             if (users == null)
                 return null;
@@ -44,7 +44,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
         public static IList<User> GetFriendsByPhone(string query)
         {
-            var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/byphone.json?q={0}".FormatWith(query));
+            var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/byphone.json?q={0}".FormatWith(Encode(query)));
             var users = DeserializeList<User>(json, "users");
             if (users == null)
                 return null;
@@ -56,6 +56,11 @@ namespace Belbetix.WinMoSquare.Helpers
             return JsonHelper.DeserializeList<T>(json, rootListName);
         }
 
+        static string Encode(string value)
+        {
+            return value == null ? null : System.Uri.EscapeDataString(value);
+        }
+
         public static T DeserializeEntity<T>(string json, string rootName)
         {
             return JsonHelper.DeserializeEntity<T>(json, rootName);
@@ -63,7 +68,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
 		public static IList<User> GetFriendsByTwitter(string query)
         {
-            var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/bytwitter.json?q={0}".FormatWith(query));
+            var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/bytwitter.json?q={0}".FormatWith(Encode(query)));
             var users = DeserializeList<User>(json, "users");
             if (users == null)
                 return null;
@@ -72,7 +77,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
 		public static IList<Venue> SearchVenues(string query, double geolat, double geolong, string type)
         {
-            var url = "http://api.foursquare.com/v1/venues.json?geolat={0}&geolong={1}&l=50&q={2}".FormatWith(geolat, geolong, query);
+            var url = "http://api.foursquare.com/v1/venues.json?geolat={0}&geolong={1}&l=50&q={2}".FormatWith(geolat, geolong, Encode(query));
             var json = HttpHelper.Get(url, false);
             var groups = DeserializeList<VenueGroup>(json, "groups");
             if (groups == null)
@@ -159,7 +164,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
         public static IList<CheckIn> GetHistory(int limit, int sinceid)
         {
-            var json = HttpHelper.Get("http://api.foursquare.com/v1/history.json?l={0}".FormatWith(limit));
+            var json = HttpHelper.Get("http://api.foursquare.com/v1/history.json?l={0}&sinceid={1}".FormatWith(limit, sinceid));
             var checkin = DeserializeList<CheckIn>(json, "checkins");
             if (checkin == null)
                 return null;
@@ -177,7 +182,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
         public static Tip PostAddTip(int venueId, string text, TipType type, double geolat, double geolong)
         {
-            var payload = @"vid={0}&text={1}&type={2}&geolat={3}&geolong={4}".FormatWith(venueId, text, type == TipType.Tip ? "tip" : "todo", geolat, geolong);
+            var payload = @"vid={0}&text={1}&type={2}&geolat={3}&geolong={4}".FormatWith(venueId, Encode(text), type == TipType.Tip ? "tip" : "todo", geolat, geolong);
             var json = HttpHelper.Post(@"http://api.foursquare.com/v1/addtip.json", payload);
             var tip = DeserializeEntity<Tip>(json, "tip");
             if (tip == null)
@@ -192,7 +197,7 @@ namespace Belbetix.WinMoSquare.Helpers
 
         public static Venue PostAddVenue(string name, string address, string crossstreet, string city, string state, string zip, string phone, string geolat, string geolong)
         {
-            var payload = @"name={0}&address={1}&crossstreet={2}&city={3}&state={4}&zip={5}&phone={6}&geolat={7}&geolong={8}".FormatWith(name, address, crossstreet, city, state, zip, phone, geolat, geolong);
+            var payload = @"name={0}&address={1}&crossstreet={2}&city={3}&state={4}&zip={5}&phone={6}&geolat={7}&geolong={8}".FormatWith(Encode(name), Encode(address), Encode(crossstreet), Encode(city), Encode(state), Encode(zip), Encode(phone), geolat, geolong);
             var json = HttpHelper.Post("http://api.foursquare.com/v1/addvenue.json", payload);
             json = JsonHelper.CleanJsonNull(json);
             var venue = DeserializeEntity<Venue>(json, "venue");
@@ -255,7 +260,7 @@ namespace Belbetix.WinMoSquare.Helpers
         public static CheckIn PostCheckIn(int venueId, string venue, string shout, bool isPrivate, bool showOnTwitter, bool showOnFacebook, double geoLat, double getLong)
         {
             shout = System.Uri.EscapeDataString(shout);
-            var payLoad = @"vid={0}&venue={1}&shout={2}&private={3}&twitter={4}&facebook={5}&geolat={6}&geolong={7}".FormatWith(venueId, venue, shout, isPrivate, showOnTwitter, showOnFacebook, geoLat, getLong);
+            var payLoad = @"vid={0}&venue={1}&shout={2}&private={3}&twitter={4}&facebook={5}&geolat={6}&geolong={7}".FormatWith(venueId, Encode(venue), shout, isPrivate, showOnTwitter, showOnFacebook, geoLat, getLong);
             var json = HttpHelper.Post(@"http://api.foursquare.com/v1/checkin.json", payLoad);
             json = JsonHelper.CleanJsonNull(json);
             var checkIn = DeserializeEntity<CheckIn>(json, "checkin");

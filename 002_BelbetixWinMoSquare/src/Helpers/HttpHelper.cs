@@ -42,7 +42,7 @@ namespace Belbetix.WinMoSquare.Helpers
                 var username = AppSettings.Username;
                 var password = AppSettings.Password;
 
-                var encoding = new System.Text.ASCIIEncoding();
+                var encoding = new System.Text.UTF8Encoding();
                 string encoded = System.Convert.ToBase64String(encoding.GetBytes("{0}:{1}".FormatWith(username, password)));
 
                 authorization = "Authorization: Basic " + encoded;
@@ -56,6 +56,9 @@ namespace Belbetix.WinMoSquare.Helpers
 
             if (response.Status != System.Net.HttpStatusCode.OK || response.Content.StartsWith("{\"error\":"))
             {
+                if (!response.Content.StartsWith("{\"error\":"))
+                    throw new FoursquareException(response.Status == System.Net.HttpStatusCode.Unauthorized ? "Invalid Username/Password" : response.Status.ToString());
+
                 var json = JObject.Parse(response.Content);
                 var error = json["error"];
 
@@ -93,7 +96,7 @@ namespace Belbetix.WinMoSquare.Helpers
                 var username = AppSettings.Username;
                 var password = AppSettings.Password;
 
-                var encoding = new System.Text.ASCIIEncoding();
+                var encoding = new System.Text.UTF8Encoding();
                 string encoded = System.Convert.ToBase64String(encoding.GetBytes("{0}:{1}".FormatWith(username, password)));
 
                 authorization = "Authorization: Basic " + encoded;
@@ -101,6 +104,9 @@ namespace Belbetix.WinMoSquare.Helpers
 
             var inst = Factory.Resolve<IHttpRequest>();
             var response = authorization == null ? inst.Get(url) : inst.Get(url, authorization);
+
+            if (response == null)
+                return null;
 
             sb.AppendLine(response.Status.ToString());
             sb.AppendLine(response.Content);
@@ -118,6 +124,11 @@ namespace Belbetix.WinMoSquare.Helpers
             if (response.Status == System.Net.HttpStatusCode.Unauthorized)
             {
                 throw new FoursquareException("Invalid Username/Password");
+            }
+
+            if (response.Status != System.Net.HttpStatusCode.OK)
+            {
+                throw new FoursquareException(response.Status.ToString());
             }
 
             return response.Content;

@@ -22,7 +22,7 @@ namespace Belbetix.WinMoSquare.Helpers
         {
             try
             {
-                if (json.Length < 50 && json.Contains("null"))
+                if (json != null && json.Length < 50 && json.Contains("null"))
                 {
                     return null;
                 }
@@ -48,7 +48,7 @@ namespace Belbetix.WinMoSquare.Helpers
         {
             try
             {
-                if (json.Length < 50 && json.Contains("null"))
+                if (json != null && json.Length < 50 && json.Contains("null"))
                 {
                     return default(T);
                 }
@@ -88,7 +88,7 @@ namespace Belbetix.WinMoSquare.Helpers
                 if (json.Contains("{\"city\":"))
                 {
                     json = json.Replace("{\"city\":", string.Empty);
-                    json = json.Replace("}}", "}");
+                    json = json.Remove(json.LastIndexOf('}'), 1);
                 }
                 else
                 {
@@ -102,21 +102,21 @@ namespace Belbetix.WinMoSquare.Helpers
                         if (json.Contains("{\"user\":"))
                         {
                             json = json.Replace("{\"user\":", string.Empty);
-                            json = json.Replace("}}", "}");
+                            json = json.Remove(json.LastIndexOf('}'), 1);
                         }
                         else
                         {
                             if (json.Contains("{\"tip\":"))
                             {
                                 json = json.Replace("{\"tip\":", string.Empty);
-                                json = json.Replace("}}", "}");
+                                json = json.Remove(json.LastIndexOf('}'), 1);
                             }
                             else
                             {
                                 if (json.Contains("{\"checkin\":"))
                                 {
                                     json = json.Replace("{\"checkin\":", string.Empty);
-                                    json = json.Replace("}}", "}");
+                                    json = json.Remove(json.LastIndexOf('}'), 1);
                                 }
                                 else
                                 {

@@ -74,6 +74,7 @@ namespace Belbetix.WinMobile.Helpers
             {
                 File.Delete(Path);
 
+                _cache = new Cache();
                 LoadCache();
             }
         }
