@@ -10,6 +10,7 @@ using Belbetix.Core.Contracts;
 using Belbetix.WinMobile.Helpers;
 using Belbetix.WinMoSquare.Entities;
 using Belbetix.WinMoSquare.Helpers;
+using Belbetix.WinMoSquare.WinMobile.Controllers;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
 using Xunit;
 
@@ -185,6 +186,12 @@ namespace WinMoSquare.Tests
                 Assert.Equal("Search...", app.Rows[0]);
                 Assert.Contains("Union Square Park", app.Rows);
                 Assert.DoesNotContain("Ferry Building", app.Rows);
+
+                // Search lists venues only, so its first row is a venue too.
+                ((NearbyController)app.Form.FormController).Search("strand");
+                app.Tap("Strand Books");
+                Assert.Equal("Venue Details", app.Title);
+                app.SoftKey("Back");
 
                 app.Tap("Search...");
                 Assert.Equal("Search Venues", app.Title);

@@ -1,6 +1,11 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using Belbetix.WinMoSquare.Entities;
+using Belbetix.WinMoSquare.WinMobile.Helpers;
+using mirabyte.Mobile.TouchControls.AlphaImageClass;
 using Xunit;
 
 namespace WinMoSquare.Tests
@@ -32,6 +37,19 @@ namespace WinMoSquare.Tests
                 Assert.Equal("Friends", app.Title);
                 Assert.Contains("Jon Smith", app.Rows);
                 Assert.Contains("Ana Lopez", app.Rows);
+
+                // Photos that arrive after Back has replaced the list leave the main menu's rows alone.
+                var images = Path.Combine(Path.GetDirectoryName(AppSettings.SettingsFilePath), "images");
+                Func<bool> photos = () => new[] { 2, 3 }.All(id => File.Exists(Path.Combine(images, "small_foursquare.com_img_userpix_" + id + ".png")));
+                app.WaitFor(photos);
+                app.SoftKey("Back");
+                Directory.Delete(images, true);
+                var icons = app.Form.TouchListBox.Items.Select(i => i.ItemIcon).ToArray();
+                app.Form.FormController.ItemClick(Array.IndexOf(app.Rows, "Friends List"));
+                app.SoftKey("Back");
+                app.WaitFor(photos);
+                App.Pump();
+                Assert.Equal(icons.Skip(1), app.Form.TouchListBox.Items.Skip(1).Select(i => i.ItemIcon));
             }
         }
 
@@ -62,7 +80,24 @@ namespace WinMoSquare.Tests
                 app.Tap("Search...");
                 var panel = app.Form.SearchVenuePanel;
                 Assert.Same(panel, app.Form.GetChildAtPoint(new Point(panel.Left + panel.Width / 2, panel.Top + panel.Height / 2)));
+                panel.Controls["textBoxQuery"].Focus();
+                App.Pump();
+                Assert.True(app.Form.InputPanel.Enabled);
+                app.Form.TouchListBox.Focus();
+                App.Pump();
+                Assert.False(app.Form.InputPanel.Enabled);
             }
+        }
+
+        [Fact]
+        public void Thumbnails_keep_the_images_shape()
+        {
+            var file = Path.Combine(TestEnvironment.Folder, "portrait.png");
+            using (var bitmap = new Bitmap(100, 200))
+                bitmap.Save(file, ImageFormat.Png);
+            ImageInfo info;
+            ImageHelper.MakeThumbnail(file, 64, 64).GetImageInfo(out info);
+            Assert.Equal(new uint[] { 32, 64 }, new[] { info.Width, info.Height });
         }
 
         [Fact]

@@ -165,9 +165,14 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             }
             catch (FoursquareException ex)
             {
-                // The catch also covers GetUser, so a failure there shows a dialog and leaves the
-                // form on the check-in screen without opening the check-in detail.
+                // The catch also covers GetUser. A failure there comes after the check-in was posted
+                // and its panel hidden, so the dialog is followed by the check-in detail.
                 DialogResult dialogResult = GlassDialog.ShowDialog("WinMoSquare", ex.Message, "OK");
+                if (!_form.CheckInPanel.Visible)
+                {
+                    _form.FormController = Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.CreateFormController(_form, FormName.FormCheckInDetail);
+                    _form.LoadData(TouchHelper.SlideLeft);
+                }
                 return;
             }
         } 

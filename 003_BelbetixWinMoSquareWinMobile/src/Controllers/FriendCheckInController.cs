@@ -93,7 +93,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
           TouchHelper touchHelper = new TouchHelper();
           // Items[index] relies on the list having been cleared and AddMenuItem appending exactly
-          // one item per check-in, so the item index matches the loop index and the image Tag.
+          // one item per check-in, so the item index matches the loop index.
           for (int index = 0; index < Math.Min(checkInList.Count, 50); index++)
           {
             var venueName = FS.CheckInGetVenueGetName(checkInList[index]);
@@ -105,7 +105,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             string imageFullName = null;
             if (FS.CheckInHasUserHasPhoto(checkInList[index]))
             {
-              WebImage webImage = new WebImage { Tag = index };
+              WebImage webImage = new WebImage { Tag = userId };
               webImage.ImageReady += WebImageImageReady;
               webImage.ImageFailed += webImage_ImageFailed;
               imageFullName = webImage.GetImage(userPhoto, true);
@@ -154,8 +154,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
     public void ImageReadyMethod(string fileName, object tag)
     {
-      var mainMenuItem = _form.TouchListBox.Items[(int)tag];
-      mainMenuItem.ItemIcon = fileName;
+      // tag is the user id the row was added with, so a list reloaded or replaced since the
+      // download started gets the icon only on a row of that user.
+      foreach (TouchListBox.TouchListItem mainMenuItem in _form.TouchListBox.Items)
+      {
+        if (Equals(mainMenuItem.Tag, tag)) mainMenuItem.ItemIcon = fileName;
+      }
       _form.TouchListBox.UpdateList(true);
     }
 

@@ -270,7 +270,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     Process.Start(string.Format("tel:{0}", result.Subtext), null);
                     break;
                 case ResultType.Address:
-                    Process.Start("http://www.bing.com/maps/", null);
+                    Process.Start(string.Format("http://www.bing.com/maps/?q={0}", Uri.EscapeDataString(result.Title + " " + result.Subtext)), null);
                     break;
                 case ResultType.Venue:
                     _form.FormController = FormHelper.CreateFormController(_form, FormName.FormCheckIn);

@@ -96,9 +96,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
                         if (FS.UserHasPhoto(friends[i]))
                         {
-                            // Tag = i ties the downloaded image to row i. This holds because the
-                            // list was cleared above and each loop pass adds exactly one item.
-                            var webImage = new WebImage {Tag = i};
+                            // Tag = userid ties the downloaded image to this user's row, which
+                            // ImageReadyMethod finds by the same tag.
+                            var webImage = new WebImage {Tag = userid};
                             webImage.ImageReady += WebImageImageReady;
                             webImage.ImageFailed += webImage_ImageFailed;
                             fileName = webImage.GetImage(photo, true);
@@ -133,10 +133,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void ImageReadyMethod(string fileName, object tag)
         {
-            // tag is a row index. It is only meaningful while the list still holds the rows from
-            // the load that started the download.
-            var item = _form.TouchListBox.Items[(int)tag];
-            item.ItemIcon = fileName;
+            // tag is the user id the row was added with, so a list reloaded or replaced since the
+            // download started gets the icon only on a row of that user.
+            foreach (TouchListBox.TouchListItem item in _form.TouchListBox.Items)
+            {
+                if (Equals(item.Tag, tag)) item.ItemIcon = fileName;
+            }
             _form.TouchListBox.UpdateList(true);
         }
 

@@ -135,7 +135,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                         subtitle = "{0} {1}".FormatWith(_form.CurrentLocation.City, _form.CurrentLocation.Region);
                 }
                 // Tag 0 marks the row as the search entry rather than a venue; ItemClick treats
-                // index 0 as search for any tag other than -1.
+                // index 0 as search for any int tag other than -1.
                 touchHelper.AddMenuItem(_form.TouchListBox, "Search...", subtitle, "nearby_venues", true, "icon_cat", true, false, "Name", 0);
                 _form.SetInputEnabled(false);
 
@@ -186,8 +186,8 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         }
 
         /// <summary>
-        /// Index 0 is always the search or information row, and every later row holds a Venue in
-        /// its tag.
+        /// Index 0 is the search or information row, with an int tag, unless Search filled the
+        /// list; every other row holds a Venue in its tag.
         /// </summary>
         public void ItemClick(int selectedIndex)
         {
@@ -200,7 +200,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                 return;
 
             // User clicked "Search" title, so search instead
-            if (selectedIndex == 0)
+            if (selectedIndex == 0 && tag.HasValue)
             {
                 _form.FormController = FormHelper.CreateFormController(_form, FormName.FormSearchVenue);
                 _form.SetInputEnabled(false);

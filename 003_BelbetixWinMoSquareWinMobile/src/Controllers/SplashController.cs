@@ -138,6 +138,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     Done();
                 }
             }
+            graphics.Dispose();
             // Incremented after the checks, so tick counts start at zero; once past 10 no branch
             // fires again, but the timer is also stopped in Done.
             _index++;

@@ -36,9 +36,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
       uint newHeight = maxHeight;
 
       if (heightRatio > widthRatio)
-        newWidth = (uint)Math.Ceiling((float)maxWidth * widthRatio);
+        newWidth = (uint)Math.Ceiling((float)imageInfo.Width * widthRatio);
       else if (widthRatio > heightRatio)
-        newHeight = (uint)Math.Ceiling((float)maxHeight * heightRatio);
+        newHeight = (uint)Math.Ceiling((float)imageInfo.Height * heightRatio);
 
       return Resize(image, newWidth, newHeight);
     }

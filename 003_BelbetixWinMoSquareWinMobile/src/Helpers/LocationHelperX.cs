@@ -81,8 +81,8 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
 			double dist;
 			dist = Math.Sin(Deg2Rad(lat1)) * Math.Sin(Deg2Rad(lat2));
 			dist += Math.Cos(Deg2Rad(lat1)) * Math.Cos(Deg2Rad(lat2)) * Math.Cos(Deg2Rad(theta));
-			// Rounding can push dist just over 1 for identical points, and Acos then returns NaN.
-			dist = Math.Acos(dist);
+			// Rounding can push dist just over 1 for identical points, where Acos would return NaN.
+			dist = Math.Acos(Math.Min(dist, 1));
 			dist = Rad2Deg(dist);
 			dist = dist * 60 * 1.1515;
 

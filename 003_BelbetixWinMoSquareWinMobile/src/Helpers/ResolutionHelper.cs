@@ -21,7 +21,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
 		/// </summary>
 		private static readonly IDictionary<string, object> Dictionary = new Dictionary<string, object>();
 		
-        private const string ResourcesDark = "Belbetix.WinMoSquare.WinMobile.Properties.ResourcesDark..resources";
+        private const string ResourcesDark = "Belbetix.WinMoSquare.WinMobile.Properties.ResourcesDark.resources";
         private const string ResourcesDarkVga = "Belbetix.WinMoSquare.WinMobile.Properties.ResourcesDarkVga.resources";
         private const string ResourcesLight = "Belbetix.WinMoSquare.WinMobile.Properties.ResourcesLight.resources";
         private const string ResourcesLightVga = "Belbetix.WinMoSquare.WinMobile.Properties.ResourcesLightVga.resources";

@@ -30,12 +30,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
             TouchForm.SetInputEnabled(inputPanel.Enabled);
         }
 
-        /// <summary>
-        /// Only reports the panel's current state. The panel is not disabled here, so it stays
-        /// enabled after focus leaves.
-        /// </summary>
         private void textBox_LostFocus(object sender, EventArgs e)
         {
+            inputPanel.Enabled = false;
             TouchForm.SetInputEnabled(inputPanel.Enabled);
         }
 
