@@ -447,7 +447,7 @@ namespace mirabyte.Mobile.TouchControls.Dialogs
             using (var form = new Form { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(320, 160), MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false })
             {
                 var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 44, FlowDirection = FlowDirection.RightToLeft };
-                form.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+                form.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter, UseMnemonic = false });
                 form.Controls.Add(buttons);
                 if (button2 != null)
                     buttons.Controls.Add(new Button { Text = button2, DialogResult = DialogResult.Cancel, Width = 90 });
