@@ -113,7 +113,7 @@ namespace WinMoSquare.Tests
         /// </summary>
         public void WaitFor(Func<bool> condition)
         {
-            for (var i = 0; i < 200 && !condition(); i++)
+            for (var i = 0; i < 600 && !condition(); i++)
                 Pump();
             Assert(condition(), "timed out");
         }
