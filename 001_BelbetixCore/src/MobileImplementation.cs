@@ -4,14 +4,14 @@ namespace Belbetix.Core
 {
 	public static class MobileImplementation
 	{
-		static bool _initalized;
+		static bool _initialized;
 
 		/// <summary>
 		/// Only the first call registers services; later calls return early.
 		/// </summary>
-		public static void Initailze()
+		public static void Initialize()
 		{
-			if (_initalized == true)
+			if (_initialized == true)
 				return;
 
 			// Register without refresh keeps any earlier registration, so these do not replace
@@ -20,7 +20,7 @@ namespace Belbetix.Core
 			Factory.Register<Contracts.IHttpRequest>(() => new HttpRequest());
 			Factory.Register<Contracts.ILogger>(() => new Logger());
 
-			_initalized = true;
+			_initialized = true;
 		}
 	}
 

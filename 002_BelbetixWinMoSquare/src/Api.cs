@@ -21,7 +21,7 @@ namespace Belbetix.WinMoSquare
 
         public static void Initialize()
         {
-            MobileImplementation.Initailze();
+            MobileImplementation.Initialize();
         }
 
         public static bool Login(string username, string password)

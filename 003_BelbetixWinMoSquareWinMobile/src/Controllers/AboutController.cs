@@ -86,7 +86,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         public void TitleLeftClick()
         {
             // Back and both soft keys all return to the previous form.
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()
@@ -105,12 +105,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void MenuLeftClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void MenuRightClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                 GlassDialog.ShowDialog("WinMoSquare", "Unable to locate you right now - try again later", "OK");
                 _form.InputPanel.Enabled = false;
                 _form.AddVenuePanel.Visible = false;
-                FormHelper.NagivateBackwards(_form);
+                FormHelper.NavigateBackwards(_form);
                 return;
             }
 
@@ -92,7 +92,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void TitleLeftClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()
@@ -147,7 +147,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                 // shows its message and leaves the entered fields in place so the user can retry.
                 _form.InputPanel.Enabled = false;
                 _form.AddVenuePanel.Visible = false;
-                FormHelper.NagivateBackwards(_form);
+                FormHelper.NavigateBackwards(_form);
             }
             catch (FoursquareException ex)
             {
@@ -163,7 +163,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         {
             _form.InputPanel.Enabled = false;
             _form.AddVenuePanel.Visible = false;
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void Search(string query)

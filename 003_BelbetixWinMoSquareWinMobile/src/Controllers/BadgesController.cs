@@ -186,7 +186,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void TitleLeftClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()
@@ -208,12 +208,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void MenuLeftClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void MenuRightClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         #endregion Methods 

@@ -158,7 +158,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void TitleLeftClick()
         {
-            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NagivateBackwards(_form);
+            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NavigateBackwards(_form);
         }
 
 
@@ -184,13 +184,13 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         /// </summary>
         public void MenuLeftClick()
         {
-            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NagivateBackwards(_form);
+            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NavigateBackwards(_form);
         }
 
 
         public void MenuRightClick()
         {
-            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NagivateBackwards(_form);
+            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NavigateBackwards(_form);
         }
     }
 }

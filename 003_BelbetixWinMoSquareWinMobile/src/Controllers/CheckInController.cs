@@ -67,7 +67,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         {
             _form.InputPanel.Enabled = false;
             _form.CheckInPanel.Visible = false;
-            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NagivateBackwards(_form);
+            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NavigateBackwards(_form);
         }
 
 
@@ -181,7 +181,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         {
             _form.InputPanel.Enabled = false;
             _form.CheckInPanel.Visible = false;
-            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NagivateBackwards(_form);
+            Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.NavigateBackwards(_form);
         }
 
         public void Search(string query)

@@ -149,7 +149,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         /// </summary>
         public void TitleLeftClick()
         {
-            FormHelper.NagivateHome(_form);
+            FormHelper.NavigateHome(_form);
         }
 
         public void TitleRightClick()
@@ -172,7 +172,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void MenuRightClick()
         {
-            FormHelper.NagivateHome(_form);
+            FormHelper.NavigateHome(_form);
         }
 
         public void Search(string query)

@@ -70,7 +70,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void TitleLeftClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()
@@ -91,12 +91,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         {
             AppSettings.SoundEnabled = soundEnabled;
             AppSettings.Save();
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void MenuRightClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
     }
 }

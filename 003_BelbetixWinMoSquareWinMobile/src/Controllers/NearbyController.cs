@@ -172,7 +172,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         public void TitleLeftClick()
         {
             _form.SetInputEnabled(false);
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()
@@ -237,13 +237,13 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         public void MenuLeftClick()
         {
             _form.SetInputEnabled(false);
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void MenuRightClick()
         {
             _form.SetInputEnabled(false);
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             _form.SearchVenuePanel.Query = string.Empty;
             _form.InputPanel.Enabled = false;
             _form.SearchVenuePanel.Visible = false;
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }			
         /// <summary>
         /// Exits through Application.Exit directly, not through FormHelper.ApplicationExit as other
@@ -71,14 +71,14 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         {
             _form.InputPanel.Enabled = false;
             _form.SearchVenuePanel.Visible = false;
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
         public void MenuRightClick()
         {
             _form.SearchVenuePanel.Query = string.Empty;
             _form.InputPanel.Enabled = false;
             _form.SearchVenuePanel.Visible = false;
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
         public void Search(string query)
         {

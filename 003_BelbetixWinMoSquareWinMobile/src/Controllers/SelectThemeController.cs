@@ -83,7 +83,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
         public void TitleLeftClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()
@@ -131,7 +131,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             AppSettings.Save();
             FormHelper.CurrentTheme = themeName;
             FormHelper.RefreshTheme(_form);
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         /// </summary>
         public void MenuRightClick()
         {
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void Search(string query)

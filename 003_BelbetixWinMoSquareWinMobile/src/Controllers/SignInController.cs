@@ -85,7 +85,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         public void TitleLeftClick()
         {
             _form.SignInPanel.Visible = false;
-            FormHelper.NagivateBackwards(_form);
+            FormHelper.NavigateBackwards(_form);
         }
 
         public void TitleRightClick()

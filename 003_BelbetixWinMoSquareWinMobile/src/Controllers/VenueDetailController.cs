@@ -104,7 +104,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 		
         public void TitleLeftClick()
         {
-			FormHelper.NagivateBackwards(_form);
+			FormHelper.NavigateBackwards(_form);
         }
         public void TitleRightClick()
         {
@@ -137,11 +137,11 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         }
         public void MenuLeftClick()
         {
-			FormHelper.NagivateBackwards(_form);
+			FormHelper.NavigateBackwards(_form);
         }
         public void MenuRightClick()
         {
-			FormHelper.NagivateBackwards(_form);
+			FormHelper.NavigateBackwards(_form);
         }
         private void ShowMainForm()
         {

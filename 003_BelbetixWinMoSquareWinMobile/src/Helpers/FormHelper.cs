@@ -322,7 +322,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
         /// <summary>
         /// Navigate to the Main form and reset the FormStack
         /// </summary>
-        public static void NagivateHome(ITouchForm touchForm)
+        public static void NavigateHome(ITouchForm touchForm)
         {
             // The stack is cleared first, and CreateFormController then pushes FormMain, leaving
             // main as the only entry.
@@ -334,7 +334,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
         /// <summary>
         /// Navigate backwards on the FormStack and pop the current form from the form stack 
         /// </summary>
-        public static void NagivateBackwards(ITouchForm touchForm)
+        public static void NavigateBackwards(ITouchForm touchForm)
         {
             // With one entry left there is nothing to go back to, and popping it would make Peek
             // below throw on an empty stack.

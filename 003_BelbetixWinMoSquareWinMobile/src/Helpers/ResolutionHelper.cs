@@ -32,12 +32,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
         /// </summary>
         public static void Initialize()
         {
-            string resoureName = GetResourceName(FormHelper.CurrentTheme);
+            string resourceName = GetResourceName(FormHelper.CurrentTheme);
 
             Assembly thisExe = Assembly.GetExecutingAssembly();
             // Returns null when the name does not match an embedded resource, and the
             // ResourceReader constructor then fails.
-            Stream file = thisExe.GetManifestResourceStream(resoureName);
+            Stream file = thisExe.GetManifestResourceStream(resourceName);
             using (ResourceReader resourceReader = new ResourceReader(file))
             {
                 foreach (DictionaryEntry entry in resourceReader.OfType<DictionaryEntry>())
