@@ -18,37 +18,25 @@ namespace Belbetix.WinMoSquare.Helpers
                 url = "http://api.foursquare.com/v1/checkins.json?geolat={0}&geolong={1}".FormatWith(geolat, geolong);
             var json = HttpHelper.Get(url);
             json = JsonHelper.CleanJsonNull(json);
-            var checkIns = DeserializeList<CheckIn>(json, "checkins");
-            if (checkIns == null)
-                return null;
-            return checkIns;
+            return DeserializeList<CheckIn>(json, "checkins");
         }
 
         public static Venue GetVenue(int venueId)
         {
             var json = HttpHelper.Get("http://api.foursquare.com/v1/venue.json?vid={0}".FormatWith(venueId));
-            var venue = DeserializeEntity<Venue>(json, "venue");
-			if (venue == null)
-				return null;
-			return venue;
+            return DeserializeEntity<Venue>(json, "venue");
         }
 
 		public static IList<User> GetFriendsByName(string query)
         {
 			var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/byname.json?q={0}".FormatWith(Encode(query)));
-            var users = DeserializeList<User>(json, "users");
-            if (users == null)
-                return null;
-            return users;
+            return DeserializeList<User>(json, "users");
         }
 
         public static IList<User> GetFriendsByPhone(string query)
         {
             var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/byphone.json?q={0}".FormatWith(Encode(query)));
-            var users = DeserializeList<User>(json, "users");
-            if (users == null)
-                return null;
-            return users;
+            return DeserializeList<User>(json, "users");
         }
 
         public static IList<T> DeserializeList<T>(string json, string rootListName)
@@ -69,10 +57,7 @@ namespace Belbetix.WinMoSquare.Helpers
 		public static IList<User> GetFriendsByTwitter(string query)
         {
             var json = HttpHelper.Get("http://api.foursquare.com/v1/findfriends/bytwitter.json?q={0}".FormatWith(Encode(query)));
-            var users = DeserializeList<User>(json, "users");
-            if (users == null)
-                return null;
-            return users;
+            return DeserializeList<User>(json, "users");
         }
 
 		public static IList<Venue> SearchVenues(string query, double geolat, double geolong, string type)
@@ -119,10 +104,7 @@ namespace Belbetix.WinMoSquare.Helpers
             var url = @"http://api.foursquare.com/v1/user.json?badges={0}&mayor={1}";
             url = url.FormatWith(showBadges ? "1" : "0", showMayor ? "1" : "0");
             var json = HttpHelper.Get(url);
-            var user = DeserializeEntity<User>(json, "user");
-			if (user == null)
-				return null;
-			return user;
+            return DeserializeEntity<User>(json, "user");
         }
 
         public static User GetUser(string userId, bool showBadges, bool showMayor)
@@ -130,10 +112,7 @@ namespace Belbetix.WinMoSquare.Helpers
             var url = @"http://api.foursquare.com/v1/user.json?uid={0}&badges={1}&mayor={2}";
             url = url.FormatWith(userId, showBadges ? "1" : "0", showMayor ? "1" : "0");
             var json = HttpHelper.Get(url);
-            var user = DeserializeEntity<User>(json, "user");
-			if (user == null)
-				return null;
-			return user;
+            return DeserializeEntity<User>(json, "user");
         }
 
         public static IList<User> GetFriends()
@@ -146,48 +125,33 @@ namespace Belbetix.WinMoSquare.Helpers
             var url = "http://api.foursquare.com/v1/friends.json?geolat={0}&geolong={1}";
             url = string.Format(url, geolat, geolong);
             var json = HttpHelper.Get(url);
-            var user = DeserializeList<User>(json, "friends");
-            if (user == null)
-                return null;
-            return user;
+            return DeserializeList<User>(json, "friends");
         }
 
         public static Groups GetNearbyTips(double geolat, double geolong, int limit)
         {
             var json = HttpHelper.Get("http://api.foursquare.com/v1/tips.json?geolat={0}&geolong={1}&l={2}".FormatWith(geolat, geolong, limit));
             json = JsonHelper.CleanJson(json);
-            var venue = JsonHelper.DeserializeObject<Groups>(json);
-            if (venue == null)
-                return null;
-            return venue;
+            return JsonHelper.DeserializeObject<Groups>(json);
         }
 
         public static IList<CheckIn> GetHistory(int limit, int sinceid)
         {
             var json = HttpHelper.Get("http://api.foursquare.com/v1/history.json?l={0}&sinceid={1}".FormatWith(limit, sinceid));
-            var checkin = DeserializeList<CheckIn>(json, "checkins");
-            if (checkin == null)
-                return null;
-            return checkin;
+            return DeserializeList<CheckIn>(json, "checkins");
         }
 
         public static IList<User> GetFriendRequests()
         {
             var json = HttpHelper.Get("http://api.foursquare.com/v1/friend/requests.json");
-            var requests = DeserializeList<User>(json, "requests");
-            if (requests == null)
-                return null;
-            return requests;
+            return DeserializeList<User>(json, "requests");
         }
 
         public static Tip PostAddTip(int venueId, string text, TipType type, double geolat, double geolong)
         {
             var payload = @"vid={0}&text={1}&type={2}&geolat={3}&geolong={4}".FormatWith(venueId, Encode(text), type == TipType.Tip ? "tip" : "todo", geolat, geolong);
             var json = HttpHelper.Post(@"http://api.foursquare.com/v1/addtip.json", payload);
-            var tip = DeserializeEntity<Tip>(json, "tip");
-            if (tip == null)
-                return null;
-            return tip;
+            return DeserializeEntity<Tip>(json, "tip");
         }
 
         public static Venue PostAddVenue(Venue venue)
@@ -200,10 +164,7 @@ namespace Belbetix.WinMoSquare.Helpers
             var payload = @"name={0}&address={1}&crossstreet={2}&city={3}&state={4}&zip={5}&phone={6}&geolat={7}&geolong={8}".FormatWith(Encode(name), Encode(address), Encode(crossstreet), Encode(city), Encode(state), Encode(zip), Encode(phone), geolat, geolong);
             var json = HttpHelper.Post("http://api.foursquare.com/v1/addvenue.json", payload);
             json = JsonHelper.CleanJsonNull(json);
-            var venue = DeserializeEntity<Venue>(json, "venue");
-            if (venue == null)
-                return null;
-            return venue;
+            return DeserializeEntity<Venue>(json, "venue");
         }
 
         public static bool PostSetPings(PingStatus pingStatus)
@@ -234,20 +195,14 @@ namespace Belbetix.WinMoSquare.Helpers
         {
             var json = HttpHelper.Post("http://api.foursquare.com/v1/friend/approve.json", @"uid={0}".FormatWith(userId));
             json = JsonHelper.CleanJsonNull(json);
-            var user = DeserializeEntity<User>(json, "user");
-            if (user == null)
-                return null;
-            return user;
+            return DeserializeEntity<User>(json, "user");
         }
 
         public static User PostFriendRequest(int userId)
         {
             var json = HttpHelper.Post("http://api.foursquare.com/v1/friend/sendrequest.json", @"uid={0}".FormatWith(userId));
             json = JsonHelper.CleanJsonNull(json);
-            var user = DeserializeEntity<User>(json, "user");
-            if (user == null)
-                return null;
-            return user;
+            return DeserializeEntity<User>(json, "user");
         }
 
         public static User PostFriendDeny(int userId)
@@ -257,16 +212,13 @@ namespace Belbetix.WinMoSquare.Helpers
             return DeserializeEntity<User>(json, "user");
         }
 
-        public static CheckIn PostCheckIn(int venueId, string venue, string shout, bool isPrivate, bool showOnTwitter, bool showOnFacebook, double geoLat, double getLong)
+        public static CheckIn PostCheckIn(int venueId, string venue, string shout, bool isPrivate, bool showOnTwitter, bool showOnFacebook, double geoLat, double geoLong)
         {
             shout = System.Uri.EscapeDataString(shout);
-            var payLoad = @"vid={0}&venue={1}&shout={2}&private={3}&twitter={4}&facebook={5}&geolat={6}&geolong={7}".FormatWith(venueId, Encode(venue), shout, isPrivate, showOnTwitter, showOnFacebook, geoLat, getLong);
+            var payLoad = @"vid={0}&venue={1}&shout={2}&private={3}&twitter={4}&facebook={5}&geolat={6}&geolong={7}".FormatWith(venueId, Encode(venue), shout, isPrivate, showOnTwitter, showOnFacebook, geoLat, geoLong);
             var json = HttpHelper.Post(@"http://api.foursquare.com/v1/checkin.json", payLoad);
             json = JsonHelper.CleanJsonNull(json);
-            var checkIn = DeserializeEntity<CheckIn>(json, "checkin");
-            if (checkIn == null)
-                return null;
-            return checkIn;
+            return DeserializeEntity<CheckIn>(json, "checkin");
         }
     }
 }
