@@ -17,8 +17,6 @@ namespace Belbetix.WinMoSquare.WinMobile
         [MTAThread]
         static void Main()
         {
-            DateTime start = DateTime.Now;
-
             // Settings and FormHelper are set up before logging is configured, so failures here
             // are neither logged nor caught by the handler below.
             AppSettings.Load();
@@ -38,7 +36,6 @@ namespace Belbetix.WinMoSquare.WinMobile
                 Api.Initialize();
                 CacheHelper.LoadCache();
 
-                DateTime load = DateTime.Now;
                 Application.Run(new FormMain());
             }
             catch (Exception ex)

@@ -167,7 +167,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             {
                 // The catch also covers GetUser. A failure there comes after the check-in was posted
                 // and its panel hidden, so the dialog is followed by the check-in detail.
-                DialogResult dialogResult = GlassDialog.ShowDialog("WinMoSquare", ex.Message, "OK");
+                GlassDialog.ShowDialog("WinMoSquare", ex.Message, "OK");
                 if (!_form.CheckInPanel.Visible)
                 {
                     _form.FormController = Belbetix.WinMoSquare.WinMobile.Helpers.FormHelper.CreateFormController(_form, FormName.FormCheckInDetail);

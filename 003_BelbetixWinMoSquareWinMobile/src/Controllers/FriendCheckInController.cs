@@ -26,14 +26,14 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
     public void LoadData(SlideAnimator.SlideDirection slideDirection)
     {
       _form.TitleBar.TitleText = "Friends";
-      _form.TitleBar.ResourceAssembly = (GetType().Assembly);
+      _form.TitleBar.ResourceAssembly = GetType().Assembly;
       _form.TitleBar.LeftButtonImage = Utilities.GetThemeResourcePath("Button_Back");
       _form.TitleBar.LeftButtonImageDown = Utilities.GetThemeResourcePath("Button_Back_Down");
       _form.TitleBar.RightButtonImage = Utilities.GetThemeResourcePath("Button_Exit");
       _form.TitleBar.RightButtonImageDown = Utilities.GetThemeResourcePath("Button_Exit_Down");
       _form.TitleBar.LeftButtonShow = true;
 
-      _form.ButtonBar.ResourceAssembly = (GetType().Assembly);
+      _form.ButtonBar.ResourceAssembly = GetType().Assembly;
       _form.ButtonBar.LeftButtonImage = Utilities.GetThemeResourcePath("Button_Back2");
       _form.ButtonBar.LeftButtonImageDown = Utilities.GetThemeResourcePath("Button_Back2_Down");
       _form.ButtonBar.RightButtonImage = Utilities.GetThemeResourcePath("Button_Cancel");
@@ -65,9 +65,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
         var log = log4net.LogManager.GetLogger(typeof(Program));
 
         // Without a location, check-ins are fetched without coordinates.
-        List<CheckIn> checkInList = _form.CurrentLocation != null
-          ? (List<CheckIn>)FoursquareHelper.GetCheckIns(_form.CurrentLocation.Latitude, _form.CurrentLocation.Longitude)
-          : (List<CheckIn>)FoursquareHelper.GetCheckIns();
+        IList<CheckIn> checkInList = _form.CurrentLocation != null
+          ? FoursquareHelper.GetCheckIns(_form.CurrentLocation.Latitude, _form.CurrentLocation.Longitude)
+          : FoursquareHelper.GetCheckIns();
 
         // Only a null result shows the dialog and returns to the main form; an empty list is shown
         // as an empty list.

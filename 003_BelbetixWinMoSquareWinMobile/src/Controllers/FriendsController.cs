@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using log4net;
 using mirabyte.Mobile.TouchControls;
 using mirabyte.Mobile.TouchControls.Dialogs;
 using Belbetix.WinMoSquare.Entities;
@@ -63,7 +62,6 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 
             try
             {
-                LogManager.GetLogger(typeof(Program));
                 // A null location falls back to the unfiltered friends call.
                 var friends = _form.CurrentLocation == null ? FoursquareHelper.GetFriends() :
                     FoursquareHelper.GetFriends(_form.CurrentLocation.Latitude, _form.CurrentLocation.Longitude);

@@ -288,9 +288,6 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     var venue = venues[i];
                     var name = FS.VenueGetName(venue);
                     var city = FS.VenueGetCity(venue);
-                    // The distance is read and then thrown away; removing this call does not
-                    // change the list.
-                    FS.VenueGetDistance(venue);
                     touchHelper.AddMenuItem(_form.TouchListBox, name, city, "Button_Back", false, "icon_cat", true, false, "Name", venue);
                 }
                 _form.TouchListBox.UpdateList();

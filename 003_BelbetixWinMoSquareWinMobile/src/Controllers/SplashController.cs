@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Belbetix.WinMoSquare.WinMobile.Helpers;
@@ -47,11 +46,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             {
                 if (_index == 5)
                 {
-                    int random;
-                    Random random2 = new Random();
                     // Next's upper bound is exclusive, so random is 0 to 3 and the default case is
                     // never reached.
-                    random = random2.Next(0, 4); 
+                    int random = new Random().Next(0, 4);
                     switch (random)
                     {
                         // Each case pairs a "from" and "to" image; VGA screens use the full-size
@@ -96,9 +93,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
 				// the starting image stays the full-size one.
 				if (_index == 5)
                 {
-                    int random;
-                    Random random2 = new Random();
-                    random = random2.Next(0, 4); 
+                    int random = new Random().Next(0, 4);
                     switch (random)
                     {
                         case 0:
@@ -152,8 +147,6 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
             _form.TimerToggle.Enabled = false;
             if (Utilities.HasConnection())
             {
-                // The version string is read here but not used by the rest of this method.
-                string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 _form.PictureBox.SendToBack();
                 _form.PictureBox.Visible = false;
                 _form.TitleBar.Visible = true;

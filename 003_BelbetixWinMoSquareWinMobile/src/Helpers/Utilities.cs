@@ -56,14 +56,12 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
                     result = true;
                 response.GetResponseStream().Close();
             }
-            catch (WebException webEx)
+            catch (WebException)
             {
-                String exception = webEx.Message;
                 result = false;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String exception = ex.Message;
                 result = false;
             }
             return result;
