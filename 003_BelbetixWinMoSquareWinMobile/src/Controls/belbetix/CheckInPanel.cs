@@ -11,7 +11,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Label labelCheckIn;
     private TextBoxWithPrompt textBoxShout;
-    private System.Windows.Forms.CheckBox checkBoxPrivate;
+    private System.Windows.Forms.CheckBox checkBoxTellFriends;
     private System.Windows.Forms.CheckBox checkBoxTwitter;
     private System.Windows.Forms.CheckBox checkBoxFacebook;
     private Microsoft.WindowsCE.Forms.InputPanel inputPanel;
@@ -30,7 +30,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
     /// </summary>
     public bool ShoutPrivate
     {
-      get { return !checkBoxPrivate.Checked; }
+      get { return !checkBoxTellFriends.Checked; }
     }
 
     public bool ShoutToTwitter
@@ -109,7 +109,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
       this.components = new System.ComponentModel.Container();
       this.labelCheckIn = new System.Windows.Forms.Label();
       this.textBoxShout = new TextBoxWithPrompt();
-      this.checkBoxPrivate = new System.Windows.Forms.CheckBox();
+      this.checkBoxTellFriends = new System.Windows.Forms.CheckBox();
       this.checkBoxTwitter = new System.Windows.Forms.CheckBox();
       this.checkBoxFacebook = new System.Windows.Forms.CheckBox();
       this.inputPanel = new Microsoft.WindowsCE.Forms.InputPanel(this.components);
@@ -140,18 +140,18 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
       this.textBoxShout.LostFocus += new EventHandler(this.textBoxShout_LostFocus);
       this.textBoxShout.TextChanged += new EventHandler(this.textBoxShout_TextChanged);
       // 
-      // checkBoxPrivate
+      // checkBoxTellFriends
       // 
-      this.checkBoxPrivate.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-      this.checkBoxPrivate.Checked = true;
-      this.checkBoxPrivate.CheckState = CheckState.Checked;
-      this.checkBoxPrivate.Font = new Font("Tahoma", 9F, FontStyle.Bold);
-      this.checkBoxPrivate.ForeColor = Color.FromArgb(48, 88, 144);
-      this.checkBoxPrivate.Location = new Point(3, 305);
-      this.checkBoxPrivate.Name = "checkBoxPrivate";
-      this.checkBoxPrivate.Size = new Size(471, 40);
-      this.checkBoxPrivate.TabIndex = 4;
-      this.checkBoxPrivate.Text = "Tell my friends";
+      this.checkBoxTellFriends.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      this.checkBoxTellFriends.Checked = true;
+      this.checkBoxTellFriends.CheckState = CheckState.Checked;
+      this.checkBoxTellFriends.Font = new Font("Tahoma", 9F, FontStyle.Bold);
+      this.checkBoxTellFriends.ForeColor = Color.FromArgb(48, 88, 144);
+      this.checkBoxTellFriends.Location = new Point(3, 305);
+      this.checkBoxTellFriends.Name = "checkBoxTellFriends";
+      this.checkBoxTellFriends.Size = new Size(471, 40);
+      this.checkBoxTellFriends.TabIndex = 4;
+      this.checkBoxTellFriends.Text = "Tell my friends";
       // 
       // checkBoxTwitter
       // 
@@ -194,7 +194,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
       this.Controls.Add(this.labelRemainingCharacters);
       this.Controls.Add(this.checkBoxFacebook);
       this.Controls.Add(this.checkBoxTwitter);
-      this.Controls.Add(this.checkBoxPrivate);
+      this.Controls.Add(this.checkBoxTellFriends);
       this.Controls.Add(this.textBoxShout);
       this.Controls.Add(this.labelCheckIn);
       this.Name = "CheckInPanel";

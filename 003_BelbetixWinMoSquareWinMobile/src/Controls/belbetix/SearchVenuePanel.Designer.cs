@@ -38,7 +38,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
             this.labelQuery.Name = "labelQuery";
             this.labelQuery.Size = new System.Drawing.Size(170, 40);
             this.labelQuery.Text = "Search";
-            this.labelQuery.ParentChanged += new System.EventHandler(this.labelName_ParentChanged);
+            this.labelQuery.ParentChanged += new System.EventHandler(this.labelQuery_ParentChanged);
             // 
             // textBoxQuery
             // 
@@ -50,7 +50,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
             this.textBoxQuery.TextPrompt = "Search";
             this.textBoxQuery.GotFocus += new System.EventHandler(this.textBox_GotFocus);
             this.textBoxQuery.LostFocus += new System.EventHandler(this.textBox_LostFocus);
-            this.textBoxQuery.TextChanged += new System.EventHandler(this.textBoxName_TextChanged);
+            this.textBoxQuery.TextChanged += new System.EventHandler(this.textBoxQuery_TextChanged);
             // 
             // pictureBox
             // 

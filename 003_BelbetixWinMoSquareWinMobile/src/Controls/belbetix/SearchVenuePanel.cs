@@ -36,11 +36,11 @@ namespace Belbetix.WinMoSquare.WinMobile.Controls.belbetix
             TouchForm.SetInputEnabled(inputPanel.Enabled);
         }
 
-        private void labelName_ParentChanged(object sender, EventArgs e)
+        private void labelQuery_ParentChanged(object sender, EventArgs e)
         {
         }
 
-        private void textBoxName_TextChanged(object sender, EventArgs e)
+        private void textBoxQuery_TextChanged(object sender, EventArgs e)
         {
         }
     }
