@@ -103,17 +103,17 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     {
                         // One score can add up to two rows, points then message, and rows keep the
                         // order of ci.scoring.
-                        foreach (Entities.Score scoring in ci.scoring)
+                        foreach (Entities.Score score in ci.scoring)
                         {
-                            if (FS.ScoreHasPoints(scoring))
+                            if (FS.ScoreHasPoints(score))
                             {
-                                helper.AddMenuItem(_form.TouchListBox, "Score Points", FS.ScoreGetPoints(scoring),
+                                helper.AddMenuItem(_form.TouchListBox, "Score Points", FS.ScoreGetPoints(score),
                                                    "setup", false, "icon_cat",
                                                    false, false, "Message", null);
                             }
-                            if (!string.IsNullOrEmpty(scoring.message))
+                            if (!string.IsNullOrEmpty(score.message))
                             {
-                                helper.AddMenuItem(_form.TouchListBox, "Score Message", FS.ScoreGetMessage(scoring),
+                                helper.AddMenuItem(_form.TouchListBox, "Score Message", FS.ScoreGetMessage(score),
                                                    "setup", false, "icon_cat",
                                                    false, false, "Message", null);
                             }

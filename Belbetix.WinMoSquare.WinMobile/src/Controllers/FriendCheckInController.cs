@@ -97,7 +97,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
           for (int index = 0; index < Math.Min(checkInList.Count, 50); index++)
           {
             var venueName = FS.CheckInGetVenueGetName(checkInList[index]);
-            var firstName = FS.CheckInGetDisplay(checkInList[index]);
+            var display = FS.CheckInGetDisplay(checkInList[index]);
             var userId = FS.CheckInGetUserGetId(checkInList[index]);
             var createdDate = FS.CheckInGetCreatedDate(checkInList[index]);
             var userPhoto = FS.CheckInGetUserGetPhoto(checkInList[index]);
@@ -111,14 +111,14 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
               imageFullName = webImage.GetImage(userPhoto, true);
             }
 
-            touchHelper.AddMenuItem(_form.TouchListBox, firstName, null, "blank_boy", true, "icon_cat", true, false,
+            touchHelper.AddMenuItem(_form.TouchListBox, display, null, "blank_boy", true, "icon_cat", true, false,
               "Name", userId, createdDate);
 
             // A file name returned at once is used directly; otherwise ImageReady sets the icon
             // later.
             if (imageFullName != null) _form.TouchListBox.Items[index].ItemIcon = imageFullName;
 
-            if (log.IsInfoEnabled) log.Info(firstName);
+            if (log.IsInfoEnabled) log.Info(display);
             if (log.IsInfoEnabled) log.Info(venueName);
           }
 
@@ -156,9 +156,9 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
     {
       // tag is the user id the row was added with, so a list reloaded or replaced since the
       // download started gets the icon only on a row of that user.
-      foreach (TouchListBox.TouchListItem mainMenuItem in _form.TouchListBox.Items)
+      foreach (TouchListBox.TouchListItem item in _form.TouchListBox.Items)
       {
-        if (Equals(mainMenuItem.Tag, tag)) mainMenuItem.ItemIcon = fileName;
+        if (Equals(item.Tag, tag)) item.ItemIcon = fileName;
       }
       _form.TouchListBox.UpdateList(true);
     }

@@ -88,7 +88,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                     {
                         var name = string.Format("{0} {1}", FS.UserGetFirstName(friends[i]), FS.UserGetLastName(friends[i]));
                         var userid = FS.UserGetId(friends[i]);
-                        var subtext = FS.UserGetCheckInGetCreatedDate(friends[i]);
+                        var createdDate = FS.UserGetCheckInGetCreatedDate(friends[i]);
                         var photo = FS.UserGetPhoto(friends[i]);
                         string fileName = null;
 
@@ -102,10 +102,10 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                             fileName = webImage.GetImage(photo, true);
                         }
 
-                        // Passing subtext as the timestamp with a null subtext shows "Last Seen:
-                        // ..." alone. The Tag here is the user id, not a Result.
+                        // Passing the check-in date as the timestamp with a null subtext shows
+                        // "Last Seen: ..." alone. The Tag here is the user id, not a Result.
                         touchHelper.AddMenuItem(_form.TouchListBox, name, null,
-                                                "blank_boy", true, "icon_cat", true, false, "Name", userid, subtext);
+                                                "blank_boy", true, "icon_cat", true, false, "Name", userid, createdDate);
                         if (fileName != null) _form.TouchListBox.Items[i].ItemIcon = fileName;
                     }
 

@@ -152,11 +152,11 @@ namespace Belbetix.WinMoSquare.WinMobile.Controllers
                 // At most 50 venues are listed; with 80 results, rows 1 to 50 hold venues 0 to 49.
                 for (var i = 0; i < Math.Min(venues.Count, 50); i++)
                 {
-                    var venue = FS.VenueGetName(venues[i]);
+                    var name = FS.VenueGetName(venues[i]);
                     var city = FS.VenueGetCity(venues[i]);
                     // The Venue object is kept in the tag, so ItemClick can cast it back without
                     // another lookup.
-                    touchHelper.AddMenuItem(_form.TouchListBox, venue, city, "Button_Back", false, "icon_cat", true, false, "Name", venues[i]);
+                    touchHelper.AddMenuItem(_form.TouchListBox, name, city, "Button_Back", false, "icon_cat", true, false, "Name", venues[i]);
                 }
                 _form.SetInputEnabled(false);
 

@@ -29,16 +29,16 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
       ImageInfo imageInfo = new ImageInfo();
       image.GetImageInfo(out imageInfo);
 
-      float heightRatio = (float)maxWidth / (float)imageInfo.Width;
-      float widthRatio = (float)maxHeight / (float)imageInfo.Height;
+      float widthRatio = (float)maxWidth / (float)imageInfo.Width;
+      float heightRatio = (float)maxHeight / (float)imageInfo.Height;
 
       uint newWidth = maxWidth;
       uint newHeight = maxHeight;
 
-      if (heightRatio > widthRatio)
-        newWidth = (uint)Math.Ceiling((float)imageInfo.Width * widthRatio);
-      else if (widthRatio > heightRatio)
-        newHeight = (uint)Math.Ceiling((float)imageInfo.Height * heightRatio);
+      if (widthRatio > heightRatio)
+        newWidth = (uint)Math.Ceiling((float)imageInfo.Width * heightRatio);
+      else if (heightRatio > widthRatio)
+        newHeight = (uint)Math.Ceiling((float)imageInfo.Height * widthRatio);
 
       return Resize(image, newWidth, newHeight);
     }

@@ -43,7 +43,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
             if (timeStamp != null)
                 subtext = ((GetTimeStamp(timeStamp) + " ") + subtext).Trim();
 
-            var list =
+            var item =
                 new TouchListBox.TouchListItem
                 {
                     Name = name,
@@ -57,7 +57,7 @@ namespace Belbetix.WinMoSquare.WinMobile.Helpers
                     ShowItemIcon = showIcon,
                     Tag = tag
                 };
-            touchListBox.Items.Add(list);
+            touchListBox.Items.Add(item);
         }
 
         private static string GetTimeStamp(string timeStamp)

@@ -152,19 +152,19 @@ namespace Belbetix.WinMoSquare.Helpers
             }
         }
 
-        public static T DeserializeObject<T>(string p)
+        public static T DeserializeObject<T>(string json)
         {
             try
             {
-                if (p.Length < 50 && p.Contains("null"))
+                if (json.Length < 50 && json.Contains("null"))
                 {
                     return default(T);
                 }
-                return JsonConvert.DeserializeObject<T>(p);
+                return JsonConvert.DeserializeObject<T>(json);
             }
             catch (Exception ex)
             {
-                throw new Exception("{0}\r\njson:\r\n{1}".FormatWith(ex.Message, p), ex);
+                throw new Exception("{0}\r\njson:\r\n{1}".FormatWith(ex.Message, json), ex);
             }
         }
     }
